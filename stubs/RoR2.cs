@@ -1,4 +1,4 @@
-// Stand-in for the game Risk of Rain 2: the types and members that the plug-in uses.
+// Stand-in for the game Risk of Rain 2: the types and members the plug-in uses.
 using System.Collections.Generic;
 
 namespace RoR2
@@ -18,7 +18,7 @@ namespace RoR2
 
     public static class DroneCatalog
     {
-        // By drone index: the drone's own body, and the body a player drives through RemoteOp.
+        // By drone index: its own body, and the body a player drives through RemoteOp.
         public static readonly List<(BodyIndex body, BodyIndex remoteOpBody)> drones =
             new List<(BodyIndex, BodyIndex)>();
 

@@ -6,7 +6,7 @@ using Xunit;
 
 public class RemoteOpAchievementFixTests
 {
-    // The survivor's body (index 0); the one drone's own body and its RemoteOp body.
+    // The survivor's body (index 0), a drone's own body and its RemoteOp body.
     static readonly CharacterBody survivor = new(), drone = new() { bodyIndex = (BodyIndex)1 },
         remoteOp = new() { bodyIndex = (BodyIndex)2 };
 
