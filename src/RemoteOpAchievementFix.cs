@@ -84,7 +84,7 @@ namespace BriviTo.RemoteOpAchievementFix
             On.RoR2.Achievements.BaseAchievement.orig_HandleBodyChangedForBodyRequirement orig,
             BaseAchievement self)
         {
-            if (!IsDrone(self.localUser.cachedBody))
+            if (!IsRemoteOpBody(self.localUser.cachedBody))
             {
                 orig(self);
             }
@@ -95,7 +95,7 @@ namespace BriviTo.RemoteOpAchievementFix
         {
             if (self.requiredBodyIndex != BodyIndex.None
                 && !inGameOver
-                && IsDrone(self.localUser.cachedBody)
+                && IsRemoteOpBody(self.localUser.cachedBody)
                 && !IsRunEvent(self.GetType()))
             {
                 return;
@@ -118,7 +118,7 @@ namespace BriviTo.RemoteOpAchievementFix
             }
         }
 
-        private static bool IsDrone(CharacterBody body)
+        private static bool IsRemoteOpBody(CharacterBody body)
         {
             if (!body)
             {
