@@ -6,10 +6,10 @@ namespace BepInEx
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class BepInPlugin : Attribute
     {
-        public readonly string guid, name, version;
+        public readonly string name, version;
 
         public BepInPlugin(string guid, string name, string version) =>
-            (this.guid, this.name, this.version) = (guid, name, version);
+            (this.name, this.version) = (name, version);
     }
 
     public abstract class BaseUnityPlugin { }
